@@ -10,7 +10,7 @@ namespace RogueAdventure
         /// <summary>
         /// The parameterless overload leaves the new direction to the implementer.
         /// </summary>
-        void ChangeDirection(EnemyMovement.Direction direction);
+        void ChangeDirection(RogueAdventure.Enemies.EnemyMovement.Direction direction);
         void ChangeDirectionToOpposite();
         void Stop();
         bool IsMoving();

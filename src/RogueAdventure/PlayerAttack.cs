@@ -3,7 +3,6 @@ using NORTEZA.Helpers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Rendering;
 using RogueAdventure.UI;
 
 namespace RogueAdventure

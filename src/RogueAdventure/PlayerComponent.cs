@@ -8,7 +8,7 @@ namespace RogueAdventure {
 /// to overridable hooks.
 /// </summary>
 public class PlayerComponent : MonoBehaviour {
-	protected Player m_Player;
+	protected Rewired.Player m_Player;
 
 	protected virtual void Awake() {
 		m_Player = ReInput.players.GetPlayer(0);

@@ -1,0 +1,37 @@
+// Stand-in for the engine's UnityEngine.Events part; own code, see README.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> m_Listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            m_Listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in m_Listeners.ToArray())
+            {
+                call();
+            }
+        }
+    }
+}
