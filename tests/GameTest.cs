@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Example;
 using RogueAdventure;
+using RogueAdventure.Enemies;
 using RogueAdventure.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -27,6 +29,33 @@ public abstract class GameTest
     {
         FirstScene.Start();
         Host.Run(1f);
+    }
+
+    protected static void StartLevel(Action build = null)
+    {
+        StartGame();
+        Host.RegisterScene("hud", () => Hud());
+        Host.RegisterScene("level1", () =>
+        {
+            FirstScene.BuildHome();
+            if (build != null)
+                build();
+        });
+        GameMaster.Instance.levelList = new List<string> { "level1" };
+        GameMaster.Instance.NextLevel();
+        Host.Run(1f);
+    }
+
+    protected static EnemyHealth Enemy(Vector3 position, int health = 10)
+    {
+        GameObject enemy = new GameObject("Enemy");
+        enemy.tag = "Enemy";
+        enemy.transform.position = position;
+        enemy.AddComponent<Collider>().center = new Vector3(0f, 0.5f, 0f);
+        enemy.AddComponent<Animator>();
+        EnemyHealth enemyHealth = enemy.AddComponent<EnemyHealth>();
+        enemyHealth.health = health;
+        return enemyHealth;
     }
 
     protected static void Hold(string action, float seconds)
