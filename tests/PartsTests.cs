@@ -89,6 +89,31 @@ public class PartsTests : GameTest
     }
 
     [Fact]
+    public void EffectsPlayOnHitAndAttack()
+    {
+        StartGame();
+        PlayerEffects effects = Player.GetComponent<PlayerEffects>();
+        Texture texture = effects.materialToFlash.mainTexture = new Texture();
+        Player.GetComponent<PlayerAnimations>().enabled = false;
+        Player.GetComponent<PlayerHealth>().TakeDamage(1);
+        Assert.True(effects.TakeDamageAudioSource.isPlaying);
+        Assert.Null(effects.materialToFlash.mainTexture);
+        Assert.True(Hit(Player.GetComponent<PlayerCharacter>().Anim));
+        Host.Run(1.2f);
+        Assert.Same(texture, effects.materialToFlash.mainTexture);
+        Assert.False(effects.AttackAudioSource.isPlaying);
+        GameObject sparks = FirstScene.Prefab("Sparks");
+        sparks.AddComponent<ParticleSystem>();
+        effects.ChangeAttackEffect(sparks);
+        Player.GetComponent<PlayerCharacter>().SetPlayerWeaponVisibility(true);
+        Hold("Attack", 0.1f);
+        ParticleSystem played = effects.AttackTransform.GetChild(1).GetComponent<ParticleSystem>();
+        Assert.Equal("Sparks(Clone)", played.name);
+        Assert.True(played.isPlaying);
+        Assert.True(effects.AttackAudioSource.isPlaying);
+    }
+
+    [Fact]
     public void AnimationsFollowSpeedDamageAndDeath()
     {
         StartLevel();

@@ -63,7 +63,7 @@ public class PlayerEffects : PlayerComponent {
 		if (m_ActiveAttackEffect != null) {
 			Destroy(m_ActiveAttackEffect.gameObject);
 		}
-		m_ActiveAttackEffect = AttackEffect.InstantiateToParent(AttackTransform).GetComponent<ParticleSystem>();
+		m_ActiveAttackEffect = effect.InstantiateToParent(AttackTransform).GetComponent<ParticleSystem>();
 		m_ActiveAttackEffect.transform.localPosition = new Vector3(0f, 0f, 0.5f);
 	}
 
