@@ -1,6 +1,7 @@
 using System;
 using Example;
 using RogueAdventure;
+using RogueAdventure.Objects;
 using RogueAdventure.UI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -133,9 +134,34 @@ public class PartsTests : GameTest
         Assert.True(animator.GetBool("dead"));
     }
 
+    [Fact]
+    public void ActionsCollectWithinReachOncePerInterval()
+    {
+        StartGame();
+        Player.GetComponent<PlayerActions>().interactDistance = 5f;
+        ExperienceOrb far = Orb(7f);
+        ExperienceOrb near = Orb(4f);
+        for (int i = 0; i < 60 && near != null; i++)
+            Host.Step();
+        Assert.True(near == null);
+        near = Orb(4f);
+        Host.Run(0.5f);
+        Assert.True(near != null);
+        Host.Run(0.6f);
+        Assert.True(near == null && far != null);
+    }
+
     static bool Hit(Animator animator)
     {
         return animator.GetBool("take_damage_01") || animator.GetBool("take_damage_02");
     }
 
+    static ExperienceOrb Orb(float x)
+    {
+        GameObject orb = new GameObject("Orb");
+        orb.transform.position = Player.transform.position + new Vector3(x, 0f, 0f);
+        orb.AddComponent<Collider>();
+        orb.AddComponent<Rigidbody>().isKinematic = true;
+        return orb.AddComponent<ExperienceOrb>();
+    }
 }

@@ -30,9 +30,9 @@ namespace RogueAdventure
 
         void HandleObjectInteraction()
         {
-            // True while less than one interval has passed since the last check, so the check runs
-            // every physics step.
-            if (m_LastInteractCheck + m_InteractCheckInterval > Time.time)
+            // True once an interval has passed since the last check, so the check runs once per
+            // interval.
+            if (m_LastInteractCheck + m_InteractCheckInterval <= Time.time)
             {
                 m_LastInteractCheck = Time.time;
                 m_InteractionCheckColliders = Physics.OverlapSphere(transform.position, interactDistance);
