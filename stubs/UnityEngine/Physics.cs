@@ -199,7 +199,7 @@ namespace UnityEngine
                 float direction = ray.direction[a];
                 if (Mathf.Abs(direction) < 1e-8f)
                 {
-                    if (origin < min[a] || origin > max[a])
+                    if (origin <= min[a] || origin >= max[a])
                     {
                         distance = 0f;
                         return false;
