@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Example;
 using RogueAdventure;
 using RogueAdventure.Enemies;
 using RogueAdventure.Managers;
@@ -11,6 +12,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class RunTests : GameTest
 {
@@ -65,5 +67,35 @@ public class RunTests : GameTest
         Host.RegisterScene("ItemSelectScene", () => stores++);
         StartLevel(() => Door(Vector3.zero, false));
         Assert.Equal(1, stores);
+    }
+
+    [Fact]
+    public void LevelsLoadInOrderAndTheRunEndsFinished()
+    {
+        int ended = 0;
+        Action onEnded = () => ended++;
+        GameMaster.OnGameEnded += onEnded;
+        StartGame();
+        Host.RegisterScene("hud", () => Hud());
+        Host.RegisterScene("stats", FirstScene.BuildHome);
+        GameMaster.Instance.levelList = new List<string> { "level1", "level2" };
+        foreach (string level in GameMaster.Instance.levelList)
+            Host.RegisterScene(level, () => { FirstScene.BuildHome(); new GameObject(level); });
+        foreach (string level in GameMaster.Instance.levelList)
+        {
+            GameMaster.Instance.NextLevel();
+            Host.Run(1f);
+            Assert.NotNull(GameObject.Find(level));
+            Assert.Equal(level[5] + " / 2", Object.FindObjectOfType<UIHUDCanvas>().currentLevelText.text);
+            Assert.Equal(GameObject.Find("PlayerSpawn").transform.position, Player.transform.position);
+        }
+        Assert.Equal(0, ended);
+        GameMaster.Instance.NextLevel();
+        Host.Run(1f);
+        GameMaster.OnGameEnded -= onEnded;
+        Assert.Equal(1, ended);
+        Assert.Null(Object.FindObjectOfType<UIHUDCanvas>());
+        GameObject copy = GameObject.FindGameObjectWithTag("Player");
+        Assert.False(copy.GetComponent<PlayerCharacter>().Anim.GetBool("dead"));
     }
 }

@@ -196,7 +196,7 @@ namespace RogueAdventure
                     OnGameEnded();
                 }
 
-                EnterStatsScene(true);
+                EnterStatsScene(false);
             }
             else
             {
