@@ -98,4 +98,65 @@ public class RunTests : GameTest
         GameObject copy = GameObject.FindGameObjectWithTag("Player");
         Assert.False(copy.GetComponent<PlayerCharacter>().Anim.GetBool("dead"));
     }
+
+    static void StatsScreen()
+    {
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Stats stats = Ui<Stats>("Stats");
+        stats.textKills = Ui<Text>("Kills", stats);
+        stats.textTime = Ui<Text>("Time", stats);
+        stats.textExperience = Ui<Text>("Experience", stats);
+        stats.sliderExperienceBack = Ui<Slider>("Back", stats);
+        stats.sliderExperienceFront = Ui<Slider>("Front", stats);
+        stats.buttonContinue = Ui<Button>("Continue", stats);
+    }
+
+    static Stats ShowStats()
+    {
+        GameMaster.Instance.NextLevel();
+        Host.Run(1f);
+        Stats stats = Object.FindObjectOfType<Stats>();
+        stats.AnimationEvent_ScreenVisible();
+        Host.Run(0.5f);
+        return stats;
+    }
+
+    [Fact]
+    public void StatsScreenCountsTheNetXpAndLeadsToTheOutro()
+    {
+        EnemyHealth enemy = null;
+        Host.RegisterScene("stats", StatsScreen);
+        Host.RegisterScene("outro", () => new GameObject("Outro"));
+        StartLevel(() =>
+        {
+            enemy = Enemy(new Vector3(10f, 0f, 10f));
+            for (int i = 0; i < 5; i++)
+                Orb(Vector3.zero);
+        });
+        enemy.TakeDamage(10);
+        StatsMaster master = GameMaster.Instance.GetComponent<StatsMaster>();
+        Stats stats = ShowStats();
+        Assert.Equal("1", stats.textKills.text);
+        Assert.Equal(TimeSpan.FromSeconds(master.gameTime).ToString(), stats.textTime.text);
+        Assert.Equal("+5", stats.textExperience.text);
+        Button button = stats.buttonContinue;
+        Assert.False(button.interactable);
+        Host.Run(0.5f);
+        Assert.Equal(new Vector2(0f, 10.2f), button.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(button.gameObject, EventSystem.current.currentSelectedGameObject);
+        if (button.interactable)
+            button.onClick.Invoke();
+        Assert.False(button.interactable);
+        Host.Run(1f);
+        Assert.NotNull(GameObject.Find("Outro"));
+    }
+
+    [Fact]
+    public void StatsCountEndsOnALoss()
+    {
+        Host.RegisterScene("stats", StatsScreen);
+        StartLevel();
+        GameMaster.Instance.Player.ReduceExperience(3);
+        Assert.Equal("-3", ShowStats().textExperience.text);
+    }
 }

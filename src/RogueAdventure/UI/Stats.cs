@@ -84,7 +84,7 @@ namespace RogueAdventure.UI
 
             if (targetExperience < 0)
             {
-                for (int i = 0; i > targetExperience; i--)
+                for (int i = 0; i >= targetExperience; i--)
                 {
                     textExperience.color = i < 0 ? experienceGainedNegative : experienceGainedPositive;
                     textExperience.text = i.ToString();
@@ -97,7 +97,7 @@ namespace RogueAdventure.UI
 
             if (targetExperience > 0)
             {
-                for (int i = 0; i < targetExperience; i++)
+                for (int i = 0; i <= targetExperience; i++)
                 {
                     string prefix = i < 0 ? "-" : "+";
                     
