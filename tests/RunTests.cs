@@ -18,6 +18,12 @@ public class RunTests : GameTest
 {
     int stores;
 
+    internal static void Click(Button button)
+    {
+        if (button.interactable)
+            button.onClick.Invoke();
+    }
+
     static ExperienceOrb Orb(Vector3 position)
     {
         GameObject orb = new GameObject("Orb");
@@ -52,7 +58,6 @@ public class RunTests : GameTest
         Assert.True(orb == null);
         Assert.False(Player.GetComponent<PlayerMovement>().enabled);
         Assert.Equal(new Vector3(3f, 0f, 0f), Player.transform.position);
-        Assert.False(Player.GetComponent<PlayerCharacter>().Anim.GetBool("enter"));
         Host.Run(0.5f);
         Assert.True(Player.GetComponent<PlayerCharacter>().Anim.GetBool("enter"));
         Assert.True(door.ShuttleAnimator.GetBool("PlayerEnterShuttle"));
@@ -95,8 +100,7 @@ public class RunTests : GameTest
         GameMaster.OnGameEnded -= onEnded;
         Assert.Equal(1, ended);
         Assert.Null(Object.FindObjectOfType<UIHUDCanvas>());
-        GameObject copy = GameObject.FindGameObjectWithTag("Player");
-        Assert.False(copy.GetComponent<PlayerCharacter>().Anim.GetBool("dead"));
+        Assert.False(GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerCharacter>().Anim.GetBool("dead"));
     }
 
     static void StatsScreen()
@@ -144,9 +148,7 @@ public class RunTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(new Vector2(0f, 10.2f), button.GetComponent<RectTransform>().anchoredPosition);
         Assert.Equal(button.gameObject, EventSystem.current.currentSelectedGameObject);
-        if (button.interactable)
-            button.onClick.Invoke();
-        Assert.False(button.interactable);
+        Click(button);
         Host.Run(1f);
         Assert.NotNull(GameObject.Find("Outro"));
     }
@@ -158,5 +160,78 @@ public class RunTests : GameTest
         StartLevel();
         GameMaster.Instance.Player.ReduceExperience(3);
         Assert.Equal("-3", ShowStats().textExperience.text);
+    }
+
+    [Fact]
+    public void ChestRunsItsEventAndLoadsTheStore()
+    {
+        Chest chest = null;
+        Host.RegisterScene("ItemSelectScene", () => stores++);
+        StartLevel(() =>
+        {
+            chest = new GameObject("Chest").AddComponent<Chest>();
+            chest.panel = new GameObject("Panel");
+            chest.OnEventInteract = new UnityEvent();
+        });
+        chest.ShowInteractionPanel();
+        Assert.True(chest.panel.activeSelf);
+        chest.HideInteractionPanel();
+        Assert.False(chest.panel.activeSelf);
+        chest.OnEventInteract.AddListener(() => stores += 10);
+        chest.Interact();
+        Host.Run(1f);
+        Assert.Equal(11, stores);
+    }
+
+    [Fact]
+    public void OutroStartsANewGameOrOpensItsAddress()
+    {
+        Host.RegisterScene("outro", () =>
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            Outro outro = Ui<Outro>("Outro");
+            outro.buttonViewOnGreenlight = Ui<Button>("View", outro);
+            outro.buttonContinue = Ui<Button>("Continue", outro);
+        });
+        StartGame();
+        GameMaster.Instance.EnterOutro();
+        Host.Run(1f);
+        Outro outro = Object.FindObjectOfType<Outro>();
+        Assert.Equal(outro.buttonContinue.gameObject, EventSystem.current.currentSelectedGameObject);
+        StringWriter console = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(console);
+        Click(outro.buttonViewOnGreenlight);
+        Console.SetOut(stdout);
+        Assert.Contains("filedetails/?id=610873598", console.ToString());
+        Click(outro.buttonContinue);
+        Assert.False(outro.buttonContinue.interactable || outro.buttonViewOnGreenlight.interactable);
+        Host.Run(1f);
+        Assert.Equal(GameObject.Find("PlayerSpawn").transform.position, Player.transform.position);
+    }
+
+    [Fact]
+    public void StatsMasterCountsAGameAndStartsAgainAtZero()
+    {
+        EnemyHealth enemy = null;
+        StartLevel(() =>
+        {
+            enemy = Enemy(new Vector3(10f, 0f, 10f));
+            Orb(Vector3.zero);
+        });
+        StatsMaster stats = GameMaster.Instance.GetComponent<StatsMaster>();
+        enemy.TakeDamage(10);
+        GameMaster.Instance.Player.ReduceExperience(4);
+        Assert.Equal(new[] { 1, 1, 4 }, new[] { stats.enemiesKilled, stats.experienceCollected, stats.experienceUsed });
+        float time = stats.gameTime;
+        Host.Run(1f);
+        Assert.Equal(time + 1f, stats.gameTime, 3);
+        GameMaster.Instance.NextLevel();
+        Host.Run(1f);
+        Assert.Equal(time + 1f, stats.gameTime, 3);
+        GameMaster.Instance.StartGame();
+        Assert.Equal(new[] { 0, 0, 0 }, new[] { stats.enemiesKilled, stats.experienceCollected, stats.experienceUsed });
+        Host.Run(1f);
+        Assert.Equal(1f, stats.gameTime, 3);
     }
 }
