@@ -406,6 +406,7 @@ namespace UnityEngine
                 if (c is Transform)
                     return;
                 DestroyComponent(c);
+                c.m_Destroyed = true;
                 c.m_GameObject.m_Components.Remove(c);
                 return;
             }
@@ -439,7 +440,6 @@ namespace UnityEngine
                 if (b.m_Awoken)
                     Call(b, "OnDestroy");
             }
-            c.m_Destroyed = true;
         }
 
         internal static AsyncOperation LoadScene(string name, bool additive)
