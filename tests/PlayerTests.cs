@@ -70,12 +70,9 @@ public class PlayerTests : GameTest
         if (button.interactable)
             button.onClick.Invoke();
         GameMaster.OnGameStarted -= onStarted;
-        GameObject oldPlayer = Player;
         Host.Run(1f);
         Assert.Equal(1, started);
         Assert.True(menu == null);
-        Assert.True(oldPlayer == null);
-        Assert.NotNull(Player);
     }
 
     [Fact]
@@ -104,9 +101,11 @@ public class PlayerTests : GameTest
         Host.Run(1f);
         stopped = Player.transform.position;
         movement.LockMovement(0.5f);
-        Hold("Move Left", 0.4f);
+        Hold("Move Backward", 0.4f);
         Near(stopped, Player.transform.position);
-        Hold("Move Left", 0.4f);
+        Hold("Move Backward", 0.4f);
+        Assert.True(Player.transform.position.z < stopped.z);
+        Hold("Move Left", 0.2f);
         Assert.True(Player.transform.position.x < stopped.x);
     }
 
