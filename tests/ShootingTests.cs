@@ -32,11 +32,14 @@ public class ShootingTests : GameTest
         return UnityEngine.Object.FindObjectsOfType<UIWorldSpaceIndicator>().Select(i => i.textIndicator.text).ToArray();
     }
 
+    static Image[] Images(Transform holder)
+    {
+        return Enumerable.Range(0, holder.childCount).Select(i => holder.GetChild(i).GetComponent<Image>()).ToArray();
+    }
+
     static bool[] Bullets()
     {
-        return Enumerable.Range(0, HudCanvas.bulletHolder.childCount)
-            .Select(i => HudCanvas.bulletHolder.GetChild(i).GetComponent<Image>())
-            .Select(image => image.enabled && image.color.a == 1f).ToArray();
+        return Images(HudCanvas.bulletHolder).Select(image => image.enabled && image.color.a == 1f).ToArray();
     }
 
     [Fact]
@@ -60,8 +63,7 @@ public class ShootingTests : GameTest
         });
         PlayerAttack attack = Player.GetComponent<PlayerAttack>();
         AudioSource reloadAudio = attack.reloadAudioSource = Player.AddComponent<AudioSource>();
-        Func<Color[]> colours = () => Enumerable.Range(0, power.powerHolder.childCount)
-            .Select(i => power.powerHolder.GetChild(i).GetComponent<Image>().color).ToArray();
+        Func<Color[]> colours = () => Images(power.powerHolder).Select(image => image.color).ToArray();
 
         Hold("Attack", 0.5f);
         Assert.Equal(new[] { true, true, false }, Bullets());
