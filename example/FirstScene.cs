@@ -102,12 +102,13 @@ namespace Example
             AudioSource audio = player.AddComponent<AudioSource>();
             AudioClip[] clips = new AudioClip[] { new AudioClip() };
 
-            GameObject character = Child(player, "Character", Vector3.zero);
+            GameObject facing = Child(player, "Facing", Vector3.zero);
+            GameObject character = Child(facing, "Character", Vector3.zero);
+            GameObject muzzle = Child(facing, "Muzzle", new Vector3(0f, 1f, 0.8f));
             GameObject rotator = Child(player, "ProjectileRotator", Vector3.zero);
-            GameObject muzzle = Child(rotator, "Muzzle", new Vector3(0f, 1f, 0.8f));
 
             PlayerMovement movement = player.AddComponent<PlayerMovement>();
-            movement.characterTrans = character.transform;
+            movement.characterTrans = facing.transform;
             movement.projectileTransRotator = rotator.transform;
             movement.characterTransForwardLerpSpeed = 10f;
             movement.friction = 1f;

@@ -71,6 +71,7 @@ public class ShootingTests : GameTest
 
         Hold("AttackEast", 0.3f);
         Assert.True(Vector3.right == Player.GetComponent<PlayerMovement>().characterTrans.forward);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<PlayerProjectile>(), p => p.transform.forward == Vector3.right);
         Assert.Contains("RELOADING", Indicators());
         Assert.True(reloadAudio.isPlaying);
         Assert.True(power.sliderReload.gameObject.activeSelf);
