@@ -11,14 +11,14 @@ namespace Rewired
     public class PlayerManager
     {
         private readonly Dictionary<int, Player> m_Players = new Dictionary<int, Player>();
-        private readonly Player m_SystemPlayer = new Player(-1);
+        private readonly Player m_SystemPlayer = new Player();
 
         public Player GetPlayer(int id)
         {
             Player player;
             if (!m_Players.TryGetValue(id, out player))
             {
-                player = new Player(id);
+                player = new Player();
                 m_Players[id] = player;
             }
             return player;
@@ -32,18 +32,6 @@ namespace Rewired
 
     public class Player
     {
-        private readonly int m_Id;
-
-        internal Player(int id)
-        {
-            m_Id = id;
-        }
-
-        public int id
-        {
-            get { return m_Id; }
-        }
-
         public bool GetButton(string action)
         {
             return Keyboard.IsHeld(action);
@@ -98,14 +86,6 @@ namespace Rewired
             }
             state.held = false;
             state.upFrame = UnityEngine.Time.frameCount + 1;
-        }
-
-        public static void ReleaseAll()
-        {
-            foreach (string action in new List<string>(m_States.Keys))
-            {
-                Release(action);
-            }
         }
 
         internal static bool IsHeld(string action)

@@ -274,12 +274,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in s_Coroutines.Where(c => c.m_Owner == (object)owner))
-                c.m_Done = true;
-        }
-
         static void Advance(Coroutine c)
         {
             while (c.m_Stack.Count > 0)

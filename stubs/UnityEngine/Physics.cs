@@ -9,9 +9,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public class Collider : Component
@@ -72,21 +70,7 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    velocity += force;
-                    break;
-                case ForceMode.Force:
-                    velocity += force * Time.deltaTime / mass;
-                    break;
-                default:
-                    velocity += force * Time.deltaTime;
-                    break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force * Time.deltaTime / mass;
         }
     }
 
@@ -338,7 +322,7 @@ namespace UnityEngine
         public float stoppingDistance;
         public bool updateRotation = true;
         public Vector3 velocity;
-        public bool isStopped;
+        bool m_Stopped;
 
         Vector3 m_Destination;
         bool m_HasDestination;
@@ -360,20 +344,20 @@ namespace UnityEngine
 
         public void Stop()
         {
-            isStopped = true;
+            m_Stopped = true;
             velocity = Vector3.zero;
         }
 
         public void Resume()
         {
-            isStopped = false;
+            m_Stopped = false;
         }
 
         internal static void StepAll(float deltaTime)
         {
             foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
             {
-                if (!agent.isActiveAndEnabled || agent.isStopped || !agent.m_HasDestination)
+                if (!agent.isActiveAndEnabled || agent.m_Stopped || !agent.m_HasDestination)
                     continue;
                 Vector3 toTarget = agent.m_Destination - agent.transform.position;
                 float distance = toTarget.magnitude;
