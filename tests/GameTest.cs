@@ -4,6 +4,7 @@ using System.IO;
 using Example;
 using RogueAdventure;
 using RogueAdventure.Enemies;
+using RogueAdventure.Objects;
 using RogueAdventure.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -56,6 +57,21 @@ public abstract class GameTest
         EnemyHealth enemyHealth = enemy.AddComponent<EnemyHealth>();
         enemyHealth.health = health;
         return enemyHealth;
+    }
+
+    protected static ExperienceOrb Orb(Vector3 position)
+    {
+        GameObject orb = new GameObject("Orb");
+        orb.transform.position = position;
+        orb.AddComponent<Collider>();
+        orb.AddComponent<Rigidbody>().isKinematic = true;
+        return orb.AddComponent<ExperienceOrb>();
+    }
+
+    protected static void Click(Button button)
+    {
+        if (button.interactable)
+            button.onClick.Invoke();
     }
 
     protected static void Hold(string action, float seconds)

@@ -139,12 +139,12 @@ public class PartsTests : GameTest
     {
         StartGame();
         Player.GetComponent<PlayerActions>().interactDistance = 5f;
-        ExperienceOrb far = Orb(7f);
-        ExperienceOrb near = Orb(4f);
+        ExperienceOrb far = Orb(Player.transform.position + new Vector3(7f, 0f, 0f));
+        ExperienceOrb near = Orb(Player.transform.position + new Vector3(4f, 0f, 0f));
         for (int i = 0; i < 60 && near != null; i++)
             Host.Step();
         Assert.True(near == null);
-        near = Orb(4f);
+        near = Orb(Player.transform.position + new Vector3(4f, 0f, 0f));
         Host.Run(0.5f);
         Assert.True(near != null);
         Host.Run(0.6f);
@@ -154,14 +154,5 @@ public class PartsTests : GameTest
     static bool Hit(Animator animator)
     {
         return animator.GetBool("take_damage_01") || animator.GetBool("take_damage_02");
-    }
-
-    static ExperienceOrb Orb(float x)
-    {
-        GameObject orb = new GameObject("Orb");
-        orb.transform.position = Player.transform.position + new Vector3(x, 0f, 0f);
-        orb.AddComponent<Collider>();
-        orb.AddComponent<Rigidbody>().isKinematic = true;
-        return orb.AddComponent<ExperienceOrb>();
     }
 }

@@ -18,20 +18,6 @@ public class RunTests : GameTest
 {
     int stores;
 
-    internal static void Click(Button button)
-    {
-        if (button.interactable)
-            button.onClick.Invoke();
-    }
-
-    static ExperienceOrb Orb(Vector3 position)
-    {
-        GameObject orb = new GameObject("Orb");
-        orb.transform.position = position;
-        orb.AddComponent<Rigidbody>().useGravity = false;
-        return orb.AddComponent<ExperienceOrb>();
-    }
-
     static Door Door(Vector3 position, bool shuttle)
     {
         Door door = new GameObject("Door").AddComponent<Door>();

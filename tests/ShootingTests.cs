@@ -15,12 +15,6 @@ public class ShootingTests : GameTest
         get { return UnityEngine.Object.FindObjectOfType<UIHUDCanvas>(); }
     }
 
-    static void Click(Button button)
-    {
-        if (button.interactable)
-            button.onClick.Invoke();
-    }
-
     static void Die()
     {
         Player.GetComponent<PlayerHealth>().TakeDamage(GameMaster.Instance.CurrentSessionAttributes.CurrentHealth);

@@ -66,7 +66,7 @@ public class StoreTests : GameTest
         }
         Assert.True(store.itemSelectedEffects.GetBool("BossLevelNext"));
         Assert.Equal(store.buttonSkip.gameObject, EventSystem.current.currentSelectedGameObject);
-        RunTests.Click(store.card2.buttonSelect);
+        Click(store.card2.buttonSelect);
         Assert.True(CardMaster.Instance.IsCardAvailable(store.card2.myCard.id));
         Assert.Equal(100 - store.card2.myCard.GetPrice(), GameMaster.Instance.Player.experience);
         Assert.False(store.buttonSkip.interactable || store.card1.buttonSelect.interactable || store.card2.buttonSelect.interactable || store.card3.buttonSelect.interactable);
@@ -82,13 +82,13 @@ public class StoreTests : GameTest
     {
         EnterStore(10, 0, "level2", "level3");
         Assert.False(store.itemSelectedEffects.GetBool("BossLevelNext"));
-        RunTests.Click(store.card1.buttonSelect);
+        Click(store.card1.buttonSelect);
         Assert.Equal(2f, store.textExperience.rectTransform.localScale.x);
         Assert.False(CardMaster.Instance.IsCardAvailable(store.card1.myCard.id));
         EventSystem.current.SetSelectedGameObject(null);
         Host.Step();
         Assert.Equal(store.buttonSkip.gameObject, EventSystem.current.currentSelectedGameObject);
-        RunTests.Click(store.buttonSkip);
+        Click(store.buttonSkip);
         Assert.False(store.buttonSkip.interactable || store.card1.buttonSelect.interactable);
         Host.Run(1.1f);
         Assert.NotNull(GameObject.Find("level2"));
