@@ -67,8 +67,7 @@ public class PlayerTests : GameTest
         int started = 0;
         Action onStarted = () => started++;
         GameMaster.OnGameStarted += onStarted;
-        if (button.interactable)
-            button.onClick.Invoke();
+        Click(button);
         GameMaster.OnGameStarted -= onStarted;
         Host.Run(1f);
         Assert.Equal(1, started);
