@@ -493,13 +493,10 @@ namespace UnityEngine
             }
         }
 
-        internal static T Instantiate<T>(T original, Transform parent, bool placed, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Instantiate<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
             Component component = original as Component;
             GameObject source = original as GameObject ?? (component != null ? component.m_GameObject : null);
-            if (source == null)
-                return (T)CloneValue(original, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
-
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CloneObject(source, map);
             foreach (KeyValuePair<object, object> pair in map.ToList())
@@ -510,7 +507,7 @@ namespace UnityEngine
             copy.m_Name = source.m_Name + "(Clone)";
             if (parent != null)
                 copy.m_Transform.SetParent(parent, false);
-            if (placed)
+            if (position.HasValue)
             {
                 copy.m_Transform.position = position.Value;
                 copy.m_Transform.rotation = rotation.Value;

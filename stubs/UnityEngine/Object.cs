@@ -111,22 +111,17 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Host.Instantiate(original, null, false, null, null);
+            return Host.Instantiate(original, null, null, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return Host.Instantiate(original, parent, false, null, null);
+            return Host.Instantiate(original, parent, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Host.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Host.Instantiate(original, parent, true, position, rotation);
+            return Host.Instantiate(original, null, position, rotation);
         }
 
         public static void Destroy(Object obj)
