@@ -108,7 +108,6 @@ namespace UnityEngine
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            RunStarts();
             if (Time.deltaTime > 0f)
             {
                 CallAll("FixedUpdate");
