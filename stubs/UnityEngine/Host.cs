@@ -166,11 +166,7 @@ namespace UnityEngine
                         b.m_Awoken = true;
                         Call(b, "Awake");
                     }
-                    if (b.isActiveAndEnabled && !b.m_EnableCalled)
-                    {
-                        b.m_EnableCalled = true;
-                        Call(b, "OnEnable");
-                    }
+                    UpdateEnabled(b);
                 }
             }
         }
@@ -180,13 +176,7 @@ namespace UnityEngine
             foreach (GameObject member in Hierarchy(go).ToList())
             {
                 foreach (Behaviour b in member.m_Components.OfType<Behaviour>().ToList())
-                {
-                    if (b.m_EnableCalled)
-                    {
-                        b.m_EnableCalled = false;
-                        Call(b, "OnDisable");
-                    }
-                }
+                    Disable(b);
             }
         }
 
@@ -197,7 +187,15 @@ namespace UnityEngine
                 b.m_EnableCalled = true;
                 Call(b, "OnEnable");
             }
-            else if (!b.isActiveAndEnabled && b.m_EnableCalled)
+            else if (!b.isActiveAndEnabled)
+            {
+                Disable(b);
+            }
+        }
+
+        static void Disable(Behaviour b)
+        {
+            if (b.m_EnableCalled)
             {
                 b.m_EnableCalled = false;
                 Call(b, "OnDisable");
@@ -425,11 +423,7 @@ namespace UnityEngine
             Behaviour b = c as Behaviour;
             if (b != null && !b.m_Destroyed)
             {
-                if (b.m_EnableCalled)
-                {
-                    b.m_EnableCalled = false;
-                    Call(b, "OnDisable");
-                }
+                Disable(b);
                 if (b.m_Awoken)
                     Call(b, "OnDestroy");
             }
