@@ -7,11 +7,6 @@ using Xunit;
 
 public class CardTests : GameTest
 {
-    static SessionAttributes Session
-    {
-        get { return GameMaster.Instance.CurrentSessionAttributes; }
-    }
-
     static void Spawn(System.Action build, params string[] ids)
     {
         StartLevel(() =>

@@ -10,11 +10,6 @@ using Xunit;
 
 public class EnemyTests : GameTest
 {
-    static SessionAttributes Session
-    {
-        get { return GameMaster.Instance.CurrentSessionAttributes; }
-    }
-
     static GameObject Wall(float x, float z, float width, float depth)
     {
         Collider wall = new GameObject("Wall").AddComponent<Collider>();

@@ -26,6 +26,11 @@ public abstract class GameTest
         get { return GameMaster.Instance.CurrentPlayer; }
     }
 
+    protected static SessionAttributes Session
+    {
+        get { return GameMaster.Instance.CurrentSessionAttributes; }
+    }
+
     protected static void StartGame()
     {
         FirstScene.Start();
