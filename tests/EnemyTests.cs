@@ -252,21 +252,24 @@ public class EnemyTests : GameTest
     [Fact]
     public void SightRangeSeesThePlayerOnlyFirstOnTheRay()
     {
-        StartLevel();
-        Wall(2f, 0f, 0.5f, 2f).layer = 9;
-        Wall(-2f, 0f, 0.5f, 2f);
-        System.Func<float, float, bool> sees = (x, z) =>
+        Vector3[] positions = { new Vector3(0f, 0f, 4f), new Vector3(4f, 0f, 0f), new Vector3(-4f, 0f, 0f), new Vector3(0f, 0f, -7f) };
+        EnemySightRange[] watchers = new EnemySightRange[positions.Length];
+        StartLevel(() =>
         {
-            EnemySightRange sight = Enemy(new Vector3(x, 0f, z)).gameObject.AddComponent<EnemySightRange>();
-            sight.collidesWith = ~(1 << 9);
-            sight.sightRange = 6f;
-            return sight.IsPlayerVisible();
-        };
+            Wall(2f, 0f, 0.5f, 2f).layer = 9;
+            Wall(-2f, 0f, 0.5f, 2f);
+            for (int i = 0; i < positions.Length; i++)
+            {
+                watchers[i] = Enemy(positions[i]).gameObject.AddComponent<EnemySightRange>();
+                watchers[i].collidesWith = ~(1 << 9);
+                watchers[i].sightRange = 6f;
+            }
+        });
 
-        Assert.True(sees(0f, 4f));
-        Assert.True(sees(4f, 0f));
-        Assert.False(sees(-4f, 0f));
-        Assert.False(sees(0f, -7f));
+        Assert.True(watchers[0].IsPlayerVisible());
+        Assert.True(watchers[1].IsPlayerVisible());
+        Assert.False(watchers[2].IsPlayerVisible());
+        Assert.False(watchers[3].IsPlayerVisible());
     }
 
     [Fact]

@@ -36,7 +36,7 @@ namespace RogueAdventure {
 		public bool IsPlayerVisible() {
 			// Both ends of the ray are raised by 0.5 so it does not skim the ground.
 			Vector3 position = Vector3.up * 0.5f;
-			Ray ray = new Ray(transform.position + position, (m_Player.transform.position + position - (transform.position + position)).normalized);
+			Ray ray = new Ray(transform.position + position, (PlayerTrans.position + position - (transform.position + position)).normalized);
             
 			RaycastHit hit;
 			
