@@ -133,6 +133,27 @@ public class ShootingTests : GameTest
         Assert.True(dead == null);
         Assert.True(Player.GetComponent<PlayerMovement>().enabled);
 
+        int startLevelLoads = 0;
+        Host.RegisterScene("startlevel", () =>
+        {
+            startLevelLoads++;
+            FirstScene.Floor();
+            new GameObject("PlayerSpawn").transform.position = new Vector3(2f, 0f, 3f);
+        });
+        master.EnterStartScene();
+        Host.Run(1f);
+        master.Player.AddExperience(100);
+        Die();
+        dead = Player;
+        Click(HudCanvas.respawnWindowButtonRespawn);
+        Host.Run(1f);
+        Assert.Equal(2, startLevelLoads);
+        Assert.True(dead == null);
+        Assert.Equal(new Vector3(2f, 0f, 3f), Player.transform.position);
+        Assert.Equal(master.CurrentCharacterBaseStats.StartHealth, master.CurrentSessionAttributes.CurrentHealth);
+        Assert.Equal(50, master.Player.experience);
+        Assert.True(Player.GetComponent<PlayerMovement>().enabled);
+
         Die();
         Assert.Equal(50f, HudCanvas.respawnWindowSliderExperience.value);
         Assert.False(HudCanvas.respawnWindowButtonRespawn.interactable);

@@ -207,11 +207,11 @@ namespace RogueAdventure
         }
 
         /// <summary>
-        /// Reloads the level last entered through NextLevel; at index 0 this would read index -1.
+        /// Reloads the level last entered through NextLevel, or the start level at index 0.
         /// </summary>
         public void RestartLevel()
         {
-            ChangeScene(levelList[m_CurrentLevel - 1], delegate { SpawnPlayer(); }, true, true);
+            ChangeScene(m_CurrentLevel == 0 ? "startlevel" : levelList[m_CurrentLevel - 1], delegate { SpawnPlayer(); }, true, true);
         }
 
         public void EnterStartScene()
