@@ -6,8 +6,8 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        private readonly HashSet<string> m_Triggers = new HashSet<string>();
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        [NonSerialized] private readonly HashSet<string> m_Triggers = new HashSet<string>();
+        [NonSerialized] private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
         public void SetTrigger(string name)
         {
