@@ -23,7 +23,10 @@ namespace Example
         {
             GameObject master = new GameObject("GameMaster");
             GameMaster gameMaster = master.AddComponent<GameMaster>();
-            master.AddComponent<CardMaster>();
+            CardMaster cardMaster = master.AddComponent<CardMaster>();
+            cardMaster.iconTier1 = new Sprite();
+            cardMaster.iconTier2 = new Sprite();
+            cardMaster.iconTier3 = new Sprite();
             master.AddComponent<StatsMaster>();
 
             gameMaster.levelList = new List<string>();
@@ -129,6 +132,7 @@ namespace Example
             attack.projectileTrans = new Transform[] { muzzle.transform };
             attack.characterComponent = playerCharacter;
             attack.reloadIndicator = Indicator();
+            attack.reloadIndicatorColor = Color.white;
             attack.reloadAudioSource = audio;
             attack.reloadStartAudio = new AudioClip();
             attack.reloadCompleteAudio = new AudioClip();

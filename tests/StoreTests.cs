@@ -63,7 +63,10 @@ public class StoreTests : GameTest
             Assert.Equal(card.myCard.name, card.textTitle.text);
             Assert.Equal(card.myCard.description, card.textDescription.text);
             Assert.Equal("Cost: " + card.myCard.GetPrice() + "XP", card.textButton.text);
+            Assert.Same(card.myCard.image, card.imageIcon.sprite);
         }
+        Assert.NotNull(store.card1.imageIcon.sprite);
+        Assert.NotNull(store.card2.imageIcon.sprite);
         Assert.True(store.itemSelectedEffects.GetBool("BossLevelNext"));
         Assert.Equal(store.buttonSkip.gameObject, EventSystem.current.currentSelectedGameObject);
         Click(store.card2.buttonSelect);
