@@ -28,6 +28,7 @@ public class PlayerTests : GameTest
         zone.transform.position = new Vector3(0f, 0f, z);
         zone.transform.localScale = Vector3.one * scale;
         zone.AddComponent<Collider>().isTrigger = true;
+        zone.AddComponent<Collider>().isTrigger = true;
         return zone;
     }
 
