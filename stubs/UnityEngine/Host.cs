@@ -202,7 +202,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Call(Behaviour target, string method, object argument = null)
+        internal static bool Call(Behaviour target, string method, object argument = null)
         {
             Type type = target.GetType();
             string key = type.FullName + "." + method;
@@ -217,7 +217,7 @@ namespace UnityEngine
                 s_Methods[key] = info;
             }
             if (info == null)
-                return;
+                return false;
             try
             {
                 info.Invoke(target, argument == null ? null : new object[] { argument });
@@ -226,6 +226,7 @@ namespace UnityEngine
             {
                 Debug.LogError(e.InnerException.ToString());
             }
+            return true;
         }
 
         static void RunStarts()
@@ -349,22 +350,8 @@ namespace UnityEngine
                 else if (Time.frameCount > t.frame && Time.time >= t.at - 1e-5f)
                 {
                     s_Invokes.Remove(t);
-                    MethodInfo info = null;
-                    for (Type type = t.owner.GetType(); info == null && type != null; type = type.BaseType)
-                        info = type.GetMethod(t.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                    if (info == null)
-                    {
+                    if (!Call(t.owner, t.method))
                         Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
-                        continue;
-                    }
-                    try
-                    {
-                        info.Invoke(t.owner, null);
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogError(e.InnerException.ToString());
-                    }
                 }
             }
         }
