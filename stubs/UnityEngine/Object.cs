@@ -509,14 +509,12 @@ namespace UnityEngine
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
-            Vector3 scale = lossyScale;
-            return new Vector3(Divide(local.x, scale.x), Divide(local.y, scale.y), Divide(local.z, scale.z));
+            return Divide(Quaternion.Inverse(rotation) * (point - position), lossyScale);
         }
 
-        static float Divide(float value, float by)
+        static Vector3 Divide(Vector3 value, Vector3 by)
         {
-            return by == 0f ? 0f : value / by;
+            return new Vector3(by.x == 0f ? 0f : value.x / by.x, by.y == 0f ? 0f : value.y / by.y, by.z == 0f ? 0f : value.z / by.z);
         }
 
         public Vector3 TransformDirection(Vector3 direction)
@@ -559,8 +557,7 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
-                m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+                m_LocalScale = Divide(worldScale, parent == null ? Vector3.one : parent.lossyScale);
             }
             bool isActive = m_GameObject.activeInHierarchy;
             if (wasActive && !isActive)
