@@ -36,6 +36,7 @@ public class EnemyTests : GameTest
 
     static void Melee<T>(EnemyHealth enemy) where T : EnemyDealDamageOnHit
     {
+        enemy.gameObject.SetActive(false);
         GameObject zone = new GameObject("DamageZone");
         zone.transform.SetParent(enemy.transform, false);
         Collider trigger = zone.AddComponent<Collider>();
@@ -44,6 +45,7 @@ public class EnemyTests : GameTest
         T hit = enemy.gameObject.AddComponent<T>();
         hit.damageTrigger = zone.AddComponent<EnemyDamageTrigger>();
         hit.damage = 1;
+        enemy.gameObject.SetActive(true);
     }
 
     [Fact]
@@ -111,6 +113,8 @@ public class EnemyTests : GameTest
         });
         StatsMaster stats = GameMaster.Instance.GetComponent<StatsMaster>();
         UIHUDCanvas hud = Object.FindObjectOfType<UIHUDCanvas>();
+        enemy.gameObject.SetActive(false);
+        enemy.gameObject.SetActive(true);
 
         Hold("Attack", 0.2f);
         Host.Run(0.2f);
@@ -167,6 +171,9 @@ public class EnemyTests : GameTest
         StartLevel();
         EnemyHealth hog = Walker(0f, 4f);
         Melee<EnemyDealDamageOnHit>(hog);
+        Host.Step();
+        hog.gameObject.SetActive(false);
+        hog.gameObject.SetActive(true);
 
         Host.Run(0.6f);
         Assert.Equal(1, Session.CurrentHealth);

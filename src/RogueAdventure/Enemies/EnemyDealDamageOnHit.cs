@@ -21,11 +21,7 @@ namespace RogueAdventure.Enemies {
     		m_Anim = GetComponent<Animator>();
     	}
 
-    	/// <summary>
-    	/// Subscribing in Start and unsubscribing in OnDisable means re-enabling does not subscribe
-    	/// again.
-    	/// </summary>
-    	void Start () {
+    	void OnEnable () {
     		damageTrigger.TriggerEnter += DealDamage;
     	}
 

@@ -10,11 +10,7 @@ namespace RogueAdventure.Enemies {
 
         public GameObject experienceOrbDropper;
 
-        /// <summary>
-        /// Subscribes in Awake but unsubscribes in OnDisable, so the handler stays attached only
-        /// until the first disable.
-        /// </summary>
-        void Awake() {
+        void OnEnable() {
             GetComponent<EnemyHealth>().OnDeath += HandleDeath;
         }
 
