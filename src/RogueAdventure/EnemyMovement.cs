@@ -36,6 +36,7 @@ namespace RogueAdventure {
 			}
 			
 			m_Agent.destination = position;
+			m_Agent.Resume();
 		}
 
 		/// <summary>
