@@ -128,6 +128,9 @@ public class PlayerTests : GameTest
         Hold("Move Forward", 1f);
         Assert.True(GameMaster.Instance.Player.inhalerObtained);
         Assert.NotNull(GameObject.Find("Weapon"));
+        Assert.True(inhaler.effectDoor.activeSelf);
+        Assert.True(inhaler.enterStartSceneTrigger.enabled);
+        Assert.False(inhaler.pickableObject.activeSelf);
         Hold("Attack", 0.1f);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PlayerProjectile>());
 

@@ -34,6 +34,9 @@ namespace RogueAdventure
             if (col.tag == "Player")
             {
                 GameMaster.Instance.Player.inhalerObtained = true;
+                effectDoor.gameObject.SetActive(true);
+                enterStartSceneTrigger.enabled = true;
+                pickableObject.gameObject.SetActive(false);
 
                 col.GetComponent<PlayerCharacter>().SetPlayerWeaponVisibility(true);
             }
