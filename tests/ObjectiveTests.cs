@@ -75,4 +75,16 @@ public class ObjectiveTests : GameTest
         });
         Assert.True(IsOpen(door));
     }
+
+    [Fact]
+    public void EmptyWavesCompleteOnSpawnAndOpenTheDoor()
+    {
+        Door door = null;
+        StartLevel(() =>
+        {
+            door = new GameObject("Door").AddComponent<Door>();
+            new GameObject("Waves").AddComponent<ObjectiveClearWaves>().waves = new List<ObjectiveClearWaves.WaveData>();
+        });
+        Assert.True(IsOpen(door));
+    }
 }

@@ -34,12 +34,19 @@ public class RunTests : GameTest
     {
         Door door = null;
         ExperienceOrb orb = null;
+        EnemyHealth enemy = null;
         Host.RegisterScene("ItemSelectScene", () => stores++);
         StartLevel(() =>
         {
             door = Door(new Vector3(3f, 0f, 0f), true);
             orb = Orb(new Vector3(20f, 0f, 20f));
+            enemy = Enemy(new Vector3(-20f, 0f, -20f));
+            new GameObject("Area").AddComponent<ObjectiveClearArea>();
         });
+        Hold("Move Right", 1f);
+        Assert.True(orb != null && Player.GetComponent<PlayerMovement>().enabled);
+        Hold("Move Left", 1f);
+        enemy.TakeDamage(10);
         Hold("Move Right", 1f);
         Assert.True(orb == null);
         Assert.False(Player.GetComponent<PlayerMovement>().enabled);
@@ -56,7 +63,11 @@ public class RunTests : GameTest
     public void DoorWithoutShuttleLoadsTheStoreAtOnce()
     {
         Host.RegisterScene("ItemSelectScene", () => stores++);
-        StartLevel(() => Door(Vector3.zero, false));
+        StartLevel(() =>
+        {
+            Door(Vector3.zero, false);
+            new GameObject("Area").AddComponent<ObjectiveClearArea>();
+        });
         Assert.Equal(1, stores);
     }
 

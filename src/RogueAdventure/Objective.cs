@@ -1,3 +1,4 @@
+using RogueAdventure.Objects;
 using UnityEngine;
 
 namespace RogueAdventure
@@ -34,6 +35,12 @@ namespace RogueAdventure
             else
             {
                 Debug.LogError("No shuttle animator set on objective");
+            }
+
+            Door door = FindObjectOfType<Door>();
+            if (door != null)
+            {
+                door.Open();
             }
 
             DoCompleteObjective();

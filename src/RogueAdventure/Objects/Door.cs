@@ -4,7 +4,8 @@ using UnityEngine;
 namespace RogueAdventure.Objects
 {
     /// <summary>
-    /// Sends the player to the shop on contact; m_Executed makes this happen at most once.
+    /// Once opened, sends the player to the shop on contact; m_Executed makes this happen at most
+    /// once.
     /// </summary>
     public class Door : MonoBehaviour
     {
@@ -21,9 +22,6 @@ namespace RogueAdventure.Objects
         bool m_Lerping;
         float m_LerpStartTime;
 
-        /// <summary>
-        /// m_IsOpen is set here but not checked by the trigger below.
-        /// </summary>
         public void Open()
         {
             m_IsOpen = true;
@@ -31,7 +29,7 @@ namespace RogueAdventure.Objects
 
         void OnTriggerEnter(Collider col)
         {
-            if (m_Executed)
+            if (m_Executed || !m_IsOpen)
                 return;
 
             if (col.tag == "Player")
