@@ -87,6 +87,13 @@ public class ShootingTests : GameTest
         Assert.Equal(Color.green, colours()[2]);
         Hold("AttackWest", 0.2f);
         Assert.Equal(Color.red, colours()[2]);
+
+        Session.PowerCapacity += 4;
+        Host.Run(0.5f);
+        Hold("AttackWest", 0.2f);
+        Host.Run(1.2f);
+        Assert.Equal(new[] { Color.green, Color.green, Color.green, Color.green, Color.green, Color.green, Color.red }, colours());
+        Assert.Equal(new[] { true, true, true, true, true, true, false }, Bullets());
     }
 
     [Fact]

@@ -415,6 +415,11 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.m_Done = true;
+        }
+
         public void Invoke(string methodName, float time)
         {
             Host.Invoke(this, methodName, time);

@@ -85,6 +85,7 @@ namespace RogueAdventure.UI
         public RectTransform rtMenuPanel;
         public Button buttonMenuPanel;
         private bool m_MenuVisible;
+        private Coroutine m_BulletCreation;
 
         //EVENTS
         public static event Action OnHUDLoaded;
@@ -319,12 +320,16 @@ namespace RogueAdventure.UI
                 }
 
                 //--4. Instantiate a new amount of bullets from the max charge
-                StartCoroutine(CreateNewBulletAmount(maxCharge));
+                if (m_BulletCreation != null)
+                {
+                    StopCoroutine(m_BulletCreation);
+                }
+                m_BulletCreation = StartCoroutine(CreateNewBulletAmount(currentCharge, maxCharge));
             }
 
             //5. If and only If currentCharge is smaller than maxCharge
             //(otherwise we'll reset our animation back to the starting point)
-            if (currentCharge < maxCharge)
+            else if (currentCharge < maxCharge)
             {
                 //6. get the bullet object at the current charge index, because we will 
                 //be disabling this bullet after use
@@ -366,12 +371,13 @@ namespace RogueAdventure.UI
         }
 
         //Create New Bullet Amount
-        private IEnumerator CreateNewBulletAmount(int maxCharge)
+        private IEnumerator CreateNewBulletAmount(int currentCharge, int maxCharge)
         {
             for (int i = 0; i < maxCharge; i++)
             {
                 //2. Instantiate a new amount of bullets from the max charge
                 GameObject bulletObj = bulletPrefab.InstantiateToParent(bulletHolder);
+                bulletObj.GetComponent<Image>().enabled = i < currentCharge;
                 bool canContinue = false;
                 UIAnimationHelper.Instance.AnimateUIElementScale(bulletObj.GetComponent<RectTransform>(), Vector2.zero, Vector2.one, 0.15f,
                 () => { canContinue = true; });

@@ -60,7 +60,7 @@ namespace RogueAdventure.UI
             //we will color the image with the availible color.
             for (int i = 0; i < maxPower; i++)
             {
-                powerHolder.GetChild(i).GetComponent<Image>().color = i < currentPower ? powerColorAvailable : powerColorUsed;
+                powerHolder.GetChild(powerHolder.childCount - maxPower + i).GetComponent<Image>().color = i < currentPower ? powerColorAvailable : powerColorUsed;
             }
         }
 
