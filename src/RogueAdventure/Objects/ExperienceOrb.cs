@@ -89,6 +89,7 @@ namespace RogueAdventure.Objects
 		public void Collect ()
 		{
 			if (!m_IsCollectable) return;
+			m_IsCollectable = false;
 
 			if (experienceUIEffect != null)
 			{
