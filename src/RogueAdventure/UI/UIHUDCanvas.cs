@@ -416,9 +416,9 @@ namespace RogueAdventure.UI
             });
         }
 
-        private void HandleExperienceOrbConsumed(int obj)
+        private void HandleExperienceOrbConsumed(int experience)
         {
-            experienceText.text = obj.ToString();
+            experienceText.text = experience.ToString();
         }
     }
 }

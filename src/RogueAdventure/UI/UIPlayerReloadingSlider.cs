@@ -19,13 +19,13 @@ namespace RogueAdventure.UI
             PlayerAttack.OnPlayerAttackReload -= HandleReload;
         }
 
-        private void HandleReload(bool arg1, float arg2)
+        private void HandleReload(bool isReloading, float reloadTime)
         {
             // True shows the radial image and drains it over the given time. False hides it.
-            if(arg1)
+            if(isReloading)
             {
                 imageReload.gameObject.SetActive(true);
-                StartCoroutine(ReloadAnimation(arg2));
+                StartCoroutine(ReloadAnimation(reloadTime));
             }
 
             else
