@@ -18,7 +18,7 @@ namespace RogueAdventure {
         public List<SpawnPointData> spawnables;
 
         public GameObject Spawn() {
-            return Instantiate(GetFromSpawnables(), transform.position, transform.rotation) as GameObject;
+            return Instantiate(GetFromSpawnables(), transform.position, transform.rotation);
         }
 
         /// <summary>

@@ -250,7 +250,7 @@ namespace RogueAdventure
 
                     if (spawnpoint != null)
                     {
-                        GameObject instance = Instantiate(PlayerObject, spawnpoint.transform.position, Quaternion.identity) as GameObject;
+                        GameObject instance = Instantiate(PlayerObject, spawnpoint.transform.position, Quaternion.identity);
                         instance.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
                         instance.transform.position = spawnpoint.transform.position;
                         instance.GetComponent<PlayerMovement>().characterTrans.forward = spawnpoint.transform.forward;
@@ -338,7 +338,7 @@ namespace RogueAdventure
                     return;
                 }
 
-                GameObject instance = Instantiate(PlayerObject, spawnpoint.transform.position, Quaternion.identity) as GameObject;
+                GameObject instance = Instantiate(PlayerObject, spawnpoint.transform.position, Quaternion.identity);
                 // The spawn rotation is overwritten; only the facing of characterTrans follows the
                 // spawn point.
                 instance.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));

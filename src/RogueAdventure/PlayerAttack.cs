@@ -134,7 +134,7 @@ namespace RogueAdventure
 
                     if (reloadIndicator != null)
                     {
-                        GameObject ind = Instantiate(reloadIndicator, transform.position + Vector3.up, Quaternion.identity) as GameObject;
+                        GameObject ind = Instantiate(reloadIndicator, transform.position + Vector3.up, Quaternion.identity);
                         ind.GetComponent<UIWorldSpaceIndicator>().SetText("READY!", reloadIndicatorColor, 0.5f);
                     }
 
@@ -204,7 +204,7 @@ namespace RogueAdventure
 
                 if (reloadIndicator != null)
                 {
-                    GameObject ind = Instantiate(reloadIndicator, transform.position + Vector3.up, Quaternion.identity) as GameObject;
+                    GameObject ind = Instantiate(reloadIndicator, transform.position + Vector3.up, Quaternion.identity);
                     ind.GetComponent<UIWorldSpaceIndicator>().SetText("RELOADING", reloadIndicatorColor, 1f);
                 }
 

@@ -57,7 +57,7 @@ public class PlayerProjectile : MonoBehaviour {
 	private void DestroyThis() {
 		if (DestroyEffect != null) {
 			// The effect instance removes itself after one second.
-			Destroy((Instantiate(DestroyEffect, transform.position, Quaternion.identity) as GameObject), 1f);
+			Destroy(Instantiate(DestroyEffect, transform.position, Quaternion.identity), 1f);
 		}
 
 		Destroy(gameObject);

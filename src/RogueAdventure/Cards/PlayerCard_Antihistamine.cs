@@ -43,7 +43,7 @@ namespace RogueAdventure.Cards
 
             if (GainHealthEffect != null)
             {
-                GameObject go = Instantiate(GainHealthEffect, transform.position, Quaternion.identity) as GameObject;
+                GameObject go = Instantiate(GainHealthEffect, transform.position, Quaternion.identity);
                 Destroy(go, timeToDestroyEffect);
             }
         }

@@ -30,7 +30,7 @@ namespace RogueAdventure.Enemies {
             health -= amount;
                 
             if (damageIndicator != null) {
-                GameObject indicator = Instantiate(damageIndicator, transform.position + Vector3.up, Quaternion.identity) as GameObject;
+                GameObject indicator = Instantiate(damageIndicator, transform.position + Vector3.up, Quaternion.identity);
                 // The indicator prefab must carry a UIWorldSpaceIndicator.
                 indicator.GetComponent<UIWorldSpaceIndicator>().SetText("-" + amount, damageIndicatorColor, 1f);
             }

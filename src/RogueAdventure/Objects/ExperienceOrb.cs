@@ -96,7 +96,7 @@ namespace RogueAdventure.Objects
 				// Viewport coordinates run 0 to 1, which is why they can be used directly as the
 				// effect's anchors.
 				Vector2 perct = Camera.main.WorldToViewportPoint(transform.position);
-				GameObject go = Instantiate(experienceUIEffect) as GameObject;
+				GameObject go = Instantiate(experienceUIEffect);
 				go.transform.SetParent(Singleton<UIHUDCanvas>.Instance.rtEffects);
 				go.transform.localScale = Vector3.one;
 				var uiEffectRect = go.transform as RectTransform;
@@ -126,7 +126,7 @@ namespace RogueAdventure.Objects
 
 			if (collectedEffect != null)
 			{
-				GameObject go = Instantiate(collectedEffect, transform.position, Quaternion.identity) as GameObject;
+				GameObject go = Instantiate(collectedEffect, transform.position, Quaternion.identity);
 				Destroy(go, collectedEffectDestroyTime);
 			}
 
