@@ -191,16 +191,14 @@ public class PlayerMovement : PlayerComponent {
 		vel.y = 0.0f;
 
 		float speed = vel.magnitude;
-		float drop = 0.0f;
 
 		// Below the deceleration speed, acceleration is used as the friction base so slow movement
 		// still stops quickly. Example: speed 2, acceleration 10, friction 6 and dt 0.02 give a
 		// drop of 1.2, scaling velocity by 0.4.
 		float control = speed < deceleration ? acceleration : speed;
-		drop = control * frictionMultiplier * friction * Time.deltaTime;
+		float drop = control * frictionMultiplier * friction * Time.deltaTime;
 
-		float newSpeed = 0;
-		newSpeed = speed - drop;
+		float newSpeed = speed - drop;
 		if (newSpeed < 0) {
 			newSpeed = 0;
 		} else {

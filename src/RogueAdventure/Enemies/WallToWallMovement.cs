@@ -13,14 +13,12 @@ namespace RogueAdventure.Enemies {
         private Vector3 m_CurrentDirection;
 
         public WallToWallMovement(Transform myTransform, Rigidbody myRigidbody, float speed) : base(myTransform) {
-            List<Vector3> availableDirections = new List<Vector3>();
+            m_AvailableDirections = new List<Vector3>();
 
-            availableDirections.Add(new Vector3(0, 0, 1));
-            availableDirections.Add(new Vector3(0, 0, -1));
-            availableDirections.Add(new Vector3(1, 0, 0));
-            availableDirections.Add(new Vector3(-1, 0, 0));
-
-            m_AvailableDirections = availableDirections;
+            m_AvailableDirections.Add(new Vector3(0, 0, 1));
+            m_AvailableDirections.Add(new Vector3(0, 0, -1));
+            m_AvailableDirections.Add(new Vector3(1, 0, 0));
+            m_AvailableDirections.Add(new Vector3(-1, 0, 0));
 
             m_MyRigibody = myRigidbody;
             m_Speed = speed;
