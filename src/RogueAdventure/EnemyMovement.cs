@@ -87,15 +87,15 @@ namespace RogueAdventure {
 		protected Vector3 DirectionToVector (Direction direction) {
 			switch(direction) {
 				case Direction.north:
-					return new Vector3(0, 0, 1);
+					return Vector3.forward;
 				case Direction.south:
-					return new Vector3(0, 0, -1);
+					return Vector3.back;
 				case Direction.west:
-					return new Vector3(1, 0, 0);
+					return Vector3.right;
 				case Direction.east:
-					return new Vector3(-1, 0, 0);
+					return Vector3.left;
 			}
-			return new Vector3(0, 0, 0);
+			return Vector3.zero;
 		}
 		
 		/// <summary>

@@ -240,19 +240,19 @@ namespace RogueAdventure
         {
             if(m_Player.GetButton("AttackNorth"))
             {
-                m_Movement.characterTrans.forward = new Vector3(0f, 0f, 1f);
+                m_Movement.characterTrans.forward = Vector3.forward;
             }
             if(m_Player.GetButton("AttackSouth"))
             {
-                m_Movement.characterTrans.forward = new Vector3(0f, 0f, -1f);
+                m_Movement.characterTrans.forward = Vector3.back;
             }
             if(m_Player.GetButton("AttackEast"))
             {
-                m_Movement.characterTrans.forward = new Vector3(1f, 0f, 0f);
+                m_Movement.characterTrans.forward = Vector3.right;
             }
             if(m_Player.GetButton("AttackWest"))
             {
-                m_Movement.characterTrans.forward = new Vector3(-1f, 0f, 0f);
+                m_Movement.characterTrans.forward = Vector3.left;
             }
 
             // A press of the general button fires once; the direction buttons repeat while held.

@@ -61,28 +61,28 @@ public class PlayerMovement : PlayerComponent {
 
 		if (m_Player.GetButton("Move Forward")) {
 			m_Direction += Vector3.left;
-			m_CharacterTransForwardTarget = new Vector3(0, 0, 1);
+			m_CharacterTransForwardTarget = Vector3.forward;
 			if (OnMove != null) {
 				OnMove();
 			}
 		}
 		if (m_Player.GetButton("Move Backward")) {
 			m_Direction += Vector3.right;
-			m_CharacterTransForwardTarget = new Vector3(0, 0, -1);
+			m_CharacterTransForwardTarget = Vector3.back;
 			if (OnMove != null) {
 				OnMove();
 			}
 		}
 		if (m_Player.GetButton("Move Right")) {
 			m_Direction += Vector3.forward;
-			m_CharacterTransForwardTarget = new Vector3(1, 0, 0);
+			m_CharacterTransForwardTarget = Vector3.right;
 			if (OnMove != null) {
 				OnMove();
 			}
 		}
 		if (m_Player.GetButton("Move Left")) {
 			m_Direction += Vector3.back;
-			m_CharacterTransForwardTarget = new Vector3(-1, 0, 0);
+			m_CharacterTransForwardTarget = Vector3.left;
 			if (OnMove != null) {
 				OnMove();
 			}

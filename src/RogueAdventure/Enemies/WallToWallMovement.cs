@@ -15,10 +15,10 @@ namespace RogueAdventure.Enemies {
         public WallToWallMovement(Transform myTransform, Rigidbody myRigidbody, float speed) : base(myTransform) {
             m_AvailableDirections = new List<Vector3>();
 
-            m_AvailableDirections.Add(new Vector3(0, 0, 1));
-            m_AvailableDirections.Add(new Vector3(0, 0, -1));
-            m_AvailableDirections.Add(new Vector3(1, 0, 0));
-            m_AvailableDirections.Add(new Vector3(-1, 0, 0));
+            m_AvailableDirections.Add(Vector3.forward);
+            m_AvailableDirections.Add(Vector3.back);
+            m_AvailableDirections.Add(Vector3.right);
+            m_AvailableDirections.Add(Vector3.left);
 
             m_MyRigibody = myRigidbody;
             m_Speed = speed;
@@ -71,16 +71,16 @@ namespace RogueAdventure.Enemies {
         /// </summary>
         protected override void DoChangeDirectionToOpposite() {
             if (m_CurrentDirection.z > 0) {
-                m_CurrentDirection = new Vector3(0, 0, -1);
+                m_CurrentDirection = Vector3.back;
             }
             else if (m_CurrentDirection.z < 0) {
-                m_CurrentDirection = new Vector3(0, 0, 1);
+                m_CurrentDirection = Vector3.forward;
             }
             else if (m_CurrentDirection.x > 0) {
-                m_CurrentDirection = new Vector3(-1, 0, 0);
+                m_CurrentDirection = Vector3.left;
             }
             else if(m_CurrentDirection.x < 0) {
-                m_CurrentDirection = new Vector3(1, 0, 0);
+                m_CurrentDirection = Vector3.right;
             }
             m_MyTransform.forward = m_CurrentDirection;
         }
